@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Open-ended challenge whose Objective is the stored best score. Adding points never ends it.
+/// </summary>
+public class ChallengeEndless : Challenge
+{
+    public string ScorePlayerPrefKey = "ChallengeEndless";
+
+    public override void AddPoints(int points)
+    {
+        score += points;
+
+        // Whenever the best score is beaten, Objective and the stored best both follow the current
+        // score.
+        if (score > PlayerPrefs.GetInt(ScorePlayerPrefKey, 0))
+        {
+            Objective = score;
+            PlayerPrefs.SetInt(ScorePlayerPrefKey, score);
+        }
+    }
+	
+    void Awake()
+    {
+        Objective = PlayerPrefs.GetInt(ScorePlayerPrefKey, 0);
+    }
+
+    public override bool IsValid()
+    {
+        // Success needs a score strictly above Objective, not equal to it.
+        return score > Objective;
+    }
+}

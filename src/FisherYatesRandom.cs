@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class FisherYatesRandom
+{
+    public static List<T> Fisher_Yates_CardDeck_Shuffle<T>(this List<T> aList)
+    {
+        T temp;
+        int count = aList.Count;
+        for (int i = 0; i < count; i++)
+        {
+            // r is drawn from i onward, so each pass picks from the part not yet placed. The list
+            // is shuffled in place and also returned.
+            int r = i + (int)(Random.Range(0f, 1f) * (count - i));
+
+            temp = aList[r];
+            aList[r] = aList[i];
+            aList[i] = temp;
+        }
+        return aList;
+
+    }
+}
