@@ -2,6 +2,7 @@ using Telretor.Application.Screens;
 using Telretor.Entities;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 public class ChallengeSlot : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AchievementKeys = Tools.Achievements.AchievementKeys;
 
 
 public class ExampleAchievement : Achievement

@@ -18,7 +18,7 @@ public class FeatureManager : MonoBehaviour
     {
         AbstractFeature[] features = GetComponentsInChildren<AbstractFeature>();
 
-        // Validated features are force-applied, NotStarted ones start testing, and any other state
+        // Validated features are force-applied, Testing ones start testing, and any other state
         // is left alone.
         foreach (AbstractFeature feature in features)
         {
@@ -26,7 +26,7 @@ public class FeatureManager : MonoBehaviour
             {
                 feature.ForceApplyTesting();
             }
-            else if (feature.state == AbstractFeature.State.NotStarted)
+            else if (feature.state == AbstractFeature.State.Testing)
             {
                 feature.ApplyTesting();
             }

@@ -13,7 +13,7 @@ public class GameCenterWrapper : MonoBehaviour
 
 	void Start ()
     {
-       
+       Social.localUser.Authenticate(ProcessAuthentication);
 	}
 
     public void CALLBACK_BUTTON_ShowLeaderboard()

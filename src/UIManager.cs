@@ -277,7 +277,13 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void RentSkin(string id) {
-		
+		AdsManager.Instance.ShowRewardedVideo(delegate(bool watched) {
+			if(watched) {
+				skinUi.Hide();
+				ChangeState(State.GAME);
+				GameManager.instance.TrySkinInNextGame(id);
+			}
+		});
 	}
 
 	public void ResetResize() {

@@ -47,14 +47,14 @@ namespace Telretor.Application.Screens
         public void OnRemoveAd()
         {
             // When HasRemoveAd is true the ads manager handles the purchase; otherwise the
-            // purchase manager is called with product index 3.
+            // purchase manager is called with product index 0, the ad removal.
             if(AdsManager.Instance.HasRemoveAd())
             {
                 AdsManager.Instance.BuyRemoveAd();
             }
             else
             {
-                PurchaseManager.GetInstance().OnBuyCoins(3);
+                PurchaseManager.GetInstance().OnBuyCoins(0);
             }
         }
 
