@@ -93,7 +93,7 @@ namespace DG.Tweening
         {
             foreach (var t in tweens.ToArray())
             {
-                if (!t.active || t.parent != null || t.createdFrame == Time.frameCount || !t.playing)
+                if (!t.active || t.parent != null || t.createdFrame == Time.frameCount)
                     continue;
                 if (t.TargetGone)
                 {

@@ -38,13 +38,6 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Sets the object DOKill finds the tween by.</summary>
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            if (t != null) t.target = target;
-            return t;
-        }
-
         /// <summary>isIndependentUpdate: the tween runs on unscaled time (ignores timeScale).</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
@@ -66,38 +59,9 @@ namespace DG.Tweening
             t.Die();
         }
 
-        /// <summary>Jumps the tween to its end (callbacks fire) and kills it.</summary>
-        public static void Complete(this Tween t)
-        {
-            if (t.IsActive() && t.loops >= 0)
-                t.Kill(true);
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t.IsActive()) t.playing = false;
-            return t;
-        }
-
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (t.IsActive()) t.playing = true;
-            return t;
-        }
-
         public static bool IsActive(this Tween t)
         {
             return t != null && t.active;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return t.IsActive() && t.playing && !t.complete;
-        }
-
-        public static bool IsComplete(this Tween t)
-        {
-            return t.IsActive() && t.complete;
         }
     }
 

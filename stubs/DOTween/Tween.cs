@@ -27,7 +27,7 @@ namespace DG.Tweening
         internal int loops = 1, createdFrame;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool unscaled, active = true, playing = true, complete, started;
+        internal bool unscaled, active = true, complete, started;
         internal Sequence parent;
         internal TweenCallback onComplete;
 
@@ -112,7 +112,7 @@ namespace DG.Tweening
         }
 
         readonly List<Item> items = new List<Item>();
-        double lastStart, prev = -1;
+        double prev = -1;
         int lastLoop = -1;
         bool lastBackwards;
 
@@ -130,7 +130,6 @@ namespace DG.Tweening
                 t.parent = this;
             }
             items.Add(new Item { at = at, tween = t, callback = callback });
-            lastStart = at;
             duration = Math.Max(duration, at + (t == null ? 0 : t.Full));
             return this;
         }
@@ -138,11 +137,6 @@ namespace DG.Tweening
         public Sequence Append(Tween t)
         {
             return Add(duration, t, null);
-        }
-
-        public Sequence Join(Tween t)
-        {
-            return Add(lastStart, t, null);
         }
 
         public Sequence Insert(float atPosition, Tween t)
