@@ -9,6 +9,8 @@ public class NativeReviewRequest {
     /// Request a review
     /// </summary>
     public static void RequestReview() {
+        // No native review here (see SupportNativeReview): the ads SDK's rate prompt asks instead.
+        AdsManager.Instance.Rate();
     }
 
     /// <summary>

@@ -249,10 +249,11 @@ public class NormalGameMode : GameMode
             currentBall.StopSoftBurn();
         }
 
-        // Gives the hoop half a second to slide out before the UI leaves the game.
+        // Gives the hoop half a second to slide out before the UI leaves the game, unless a
+        // restart has begun a new round by then.
         DOTween.Sequence().AppendInterval(0.5f).AppendCallback(() =>
         {
-            UIManager.instance.GameQuit();
+            if (isGameOver) UIManager.instance.GameQuit();
         });
     }
 
