@@ -129,7 +129,7 @@ namespace Player
             hoops.references.hoopPrefab = HoopPrefab(pre);
             hoops.references.poolSize = 5;
             hoops.references.clothColliderPrefab = Child(pre, "HoopNetCollider").AddComponent<SphereCollider>();
-            foreach (string name in new[] { "SoundManager", "PurchaseManager", "AdsManager", "OcMessage", "AnalyticsManager", "PassiveDailyCheck", "GameCenterWrapper" })
+            foreach (string name in new[] { "SoundManager", "PurchaseManager", "AdsManager", "OcMessage", "AnalyticsManager", "PassiveDailyCheck", "GameCenterWrapper", "DemoManager" })
                 Root(roots, name, Class(name));
 
             BuildUI(Root(roots, "Canvas", typeof(Canvas), typeof(UIManager)), cam);
