@@ -302,7 +302,7 @@ namespace Player
                     string[] names = line.Replace(":", "").Split(' ');
                     Transform node = Deep(s.transform, names[0]);
                     for (int i = 1; node != null && i < names.Length; i++)
-                        Deep(s.transform, names[i])?.SetParent(node, false);
+                        (s.transform.Find(names[i]) ?? Deep(s.transform, names[i]))?.SetParent(node, false);
                 }
             }
             foreach (string label in Labels)

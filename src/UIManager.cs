@@ -493,6 +493,7 @@ public class UIManager : MonoBehaviour {
 	}
 	public void ResetNotifyState(){
 		showingNotif = false;
+		if(isInGame && waitingForNotif.Count > 0) SkinNotification(waitingForNotif[0]);
 	}
 
 	private void OnRevive(int parameter){

@@ -236,8 +236,8 @@ namespace Telretor.Application.Screens
                 {
                     // The notify state is cleared only after the full slide in, 3 s hold and slide
                     // out, so a second notice cannot overlap the first.
-                    UIManager.instance.ResetNotifyState();
                     newBallNotice.Destroy();
+                    UIManager.instance.ResetNotifyState();
                 })
             );
         }
