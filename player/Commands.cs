@@ -355,14 +355,15 @@ namespace Player
             Out.WriteLine(string.Format(Inv, "--- t={0:0.00}s scene {1} state {2} screens {3} score {4} best {5} mode {6}{7}",
                 Time.time, SceneManager.GetActiveScene().name, ui != null ? ui.state.ToString() : "-", string.Join(",", screens),
                 ui != null ? ui.GetScore() : 0, ui != null ? ui.GetBestScore() : 0, mode != null ? mode.GetType().Name : "-",
-                Time.timeScale != 1 ? " timeScale " + Time.timeScale : ""));
+                Time.timeScale != 1 ? " timeScale " + Time.timeScale : "")
+                + (Camera.main != null && Camera.main.transform.eulerAngles.z != 0 ? " camera rolled " + Camera.main.transform.eulerAngles.z.ToString("0", Inv) : ""));
             Ball ball = Current<Ball>("currentBall");
             if (ball != null)
                 Out.WriteLine("  ball " + ball.name.Replace("(Clone)", "") + " at " + Xy(ball.transform.position) + " velocity " + Xy(ball.references.rigid2d.velocity)
                     + (ball.IsBurning() ? " burning" : "") + (ball.GetComponent<BallSkin>().references.softburnParticles.isPlaying ? " soft-burning" : ""));
             Hoop hoop = Current<Hoop>("currentHoop");
             if (hoop != null && hoop.gameObject.activeInHierarchy)
-                Out.WriteLine("  hoop at " + Xy(hoop.transform.position));
+                Out.WriteLine("  hoop at " + Xy(hoop.transform.position) + (hoop.transform.eulerAngles.z != 0 ? " tilted " + ((hoop.transform.eulerAngles.z + 180) % 360 - 180).ToString("0", Inv) : ""));
             Dictionary<string, List<string>> lines = new Dictionary<string, List<string>>();
             string hidden = null;
             foreach (KeyValuePair<string, GameObject> p in Objects())

@@ -6,6 +6,7 @@ using UnityEngine;
 public class ChallengeEndless : Challenge
 {
     public string ScorePlayerPrefKey = "ChallengeEndless";
+    private int best;
 
     public override void AddPoints(int points)
     {
@@ -25,9 +26,15 @@ public class ChallengeEndless : Challenge
         Objective = PlayerPrefs.GetInt(ScorePlayerPrefKey, 0);
     }
 
+    public override void OnChallengeStart()
+    {
+        base.OnChallengeStart();
+        best = Objective;
+    }
+
     public override bool IsValid()
     {
-        // Success needs a score strictly above Objective, not equal to it.
-        return score > Objective;
+        // Success needs a score strictly above the best stored when the run started, not equal to it.
+        return score > best;
     }
 }
