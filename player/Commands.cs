@@ -13,7 +13,7 @@ namespace Player
 {
     /// <summary>
     /// The player's command language, one command a line ("#" starts a comment). Frames are 1/60 s;
-    /// every command but wait, print and quit runs one frame after acting.
+    /// every command but wait, print, show and quit runs one frame after acting.
     ///   wait SECONDS                  run frames
     ///   press OBJECT METHOD [ARGS]    what a UI button does: the public method on the object or its
     ///                                 parents (OBJECT: name or path end, clones "SkinSlot#3")
@@ -26,6 +26,7 @@ namespace Player
     ///   key KEYCODE [on|off]          a key pressed for one frame, or held/released
     ///   scene NAME                    SceneManager.LoadScene
     ///   print                         UI state, score, ball, hoop, the visible UI
+    ///   show [OBJECT], call CLASS METHOD [ARGS]   see ToolScenes
     ///   quit                          the app quits (saves written)
     /// </summary>
     public static class Commands
@@ -37,6 +38,7 @@ namespace Player
         static readonly HashSet<string> Bars = new HashSet<string> { "imgSkinFg", "imgChallengeFg", "imgBallNumBar", "condBar", "imgBar1", "imgBar2", "imgCircle", "imgBg" };
         static readonly Dictionary<AudioSource, int> plays = new Dictionary<AudioSource, int>();
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+        static int vibrations;
 
         /// <summary>
         /// Starts the game on the saves in dataDir, printing log lines as they come.
@@ -68,6 +70,9 @@ namespace Player
                         Out.WriteLine("[sound] " + a.name);
                     plays[a] = a.playCount;
                 }
+                if (Handheld.VibrateCount > vibrations)
+                    Out.WriteLine("[vibrate]");
+                vibrations = Handheld.VibrateCount;
             }
         }
 
@@ -145,6 +150,12 @@ namespace Player
                 case "print":
                     Print();
                     return;
+                case "show":
+                    ToolScenes.Show(a);
+                    return;
+                case "call":
+                    ToolScenes.Call(a);
+                    break;
                 default:
                     throw new ArgumentException("unknown command " + cmd);
             }

@@ -20,7 +20,7 @@ namespace Player
     public static class Scene
     {
         /// <summary>
-        /// Scene builders by name; other scenes (issue 11: TestGrid, Components) are added here.
+        /// Scene builders by name; ToolScenes adds TestGrid and Components.
         /// </summary>
         public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action> { { "Main", BuildMain } };
 
@@ -317,6 +317,10 @@ namespace Player
             ui.references.timerBarContainer = (RectTransform)ui.game.timerBarContainer.transform;
             ui.references.pauseObject = ui.game.pauseUi.gameObject;
             ui.references.pauseButton = ui.game.buttons.btnPause.gameObject;
+            // The debug window's marketing toggles hide the game's own pause button, score and timer.
+            debug.references.pauseButton = ui.game.buttons.btnPause.gameObject.AddComponent<CanvasGroup>();
+            debug.references.scoreObject = ui.game.scoreContainer.gameObject;
+            debug.references.timerObject = ui.game.timerBarContainer.gameObject;
 
             debug.references.neverswishToggle.isOn = debug.references.permaswishToggle.isOn = debug.references.adsSandboxToggle.isOn = false;
             debug.references.neverswishToggle.onValueChanged.AddListener(debug.CALLBACK_TOGGLE_Neverswish);

@@ -77,7 +77,7 @@ public abstract class Grid : MonoBehaviour
 	}
 
 	/// <summary>
-	/// toLeft false packs each row toward x = 0, and true packs it toward x = sizeX - 1.
+	/// toLeft packs each row toward x = 0, otherwise toward x = sizeX - 1.
 	/// </summary>
 	private void FallHorizontal(bool toLeft)
 	{
@@ -96,7 +96,7 @@ public abstract class Grid : MonoBehaviour
 		tmpYMax = sizeY;
 		posInc.y = 1;	
 
-		if (toLeft)
+		if (!toLeft)
 		{
 			loopXStart = sizeX - 1;
 			loopXEnd = -1;

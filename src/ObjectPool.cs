@@ -39,7 +39,7 @@ public class ObjectPool : MonoBehaviour
         for(int i = 1; i < m_poolSize; ++i)
         {
             
-            m_index = (m_index + i) % (m_poolSize);
+            m_index = (m_index + 1) % (m_poolSize);
 
             var instance = m_pool[m_index];
             

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Template class holding empty placeholder callbacks.
 /// </summary>
-public class Snippets {
+public class Snippets : MonoBehaviour {
 	[SerializeField] public EditorReferences references = new EditorReferences();
 	
 	public void CALLBACK_BUTTON_RestartGame() {

@@ -29,7 +29,8 @@ public class TapPerSecDisplay: MonoBehaviour {
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
+                    taps.Add(Time.timeSinceLevelLoad);
             }
         }
 

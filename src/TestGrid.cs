@@ -68,7 +68,7 @@ public class TestGrid : Grid {
 		foreach (List<GridCell> list in matches) {			
 			for (int i = 0; i < list.Count; i++) {
 				// Removed cells are deactivated rather than destroyed.
-				this.RemoveCell(list[i].position).gameObject.SetActive(false);
+				this.RemoveCell(list[i].position)?.gameObject.SetActive(false);
 			}
 		}
 	}
