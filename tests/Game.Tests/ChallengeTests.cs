@@ -155,6 +155,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EndlessClosedOnTheReviveScreenRecordsItsSuccess()
+        {
+            Launch(16);
+            Run(Script("tap;wait 0.5;swish;wait 0.5;swish;wait 6;ground"));
+            Assert.Contains("[sound] applause", Run("press Revive OnClose", "wait 1.1"));
+            Assert.Equal(1, ChallengeManager.instance.GetCompleteChallengeCount());
+        }
+
+        [Fact]
         public void EndlessIsValidOnlyAboveTheBestOfTheRunStart()
         {
             PlayerPrefs.SetInt("ChallengeEndless", 5);

@@ -93,7 +93,7 @@ namespace Telretor.Application.Screens
             //关闭死亡倒记时
             imgCircle.DOKill();
             Hide();
-            GameManager.instance.GameOver();
+            GameManager.instance.OnDeclineRewardedVideo();
         }
     }
 }
