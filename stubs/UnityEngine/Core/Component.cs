@@ -120,7 +120,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 
         /// <summary>
         /// Calls the method named so after time seconds (game time).

@@ -316,8 +316,6 @@ namespace UnityEngine
             PlayerPrefs.Reload();
         }
 
-        public static void SetLanguage(SystemLanguage language) => Application.systemLanguage = language;
-
         /// <summary>
         /// Destroys every object (DontDestroyOnLoad ones too, with OnDisable/OnDestroy), time back
         /// to 0, timeScale 1, input and the stand-ins' records cleared; registered scenes stay.

@@ -18,7 +18,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() => m_Id;
 
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -64,7 +63,6 @@ namespace UnityEngine
                 Engine.destroys.Add((obj, Time.time + t));
         }
 
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;
 
         internal static float levelLoadTime;
@@ -54,7 +53,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount => s_Touches.Count;
-        public static bool anyKeyDown => s_KeysDown.Count > 0 || s_Down[0] || s_Down[1] || s_Down[2];
 
         public static Touch GetTouch(int index) => s_Touches[index];
         public static bool GetMouseButton(int button) => s_Held[button];
@@ -144,8 +142,6 @@ namespace UnityEngine
         public static void Log(object message) => Write(Text(message));
         public static void LogWarning(object message) => Write("Warning: " + Text(message));
         public static void LogError(object message) => Write("Error: " + Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception) =>
@@ -173,7 +169,6 @@ namespace UnityEngine
     public class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "com.telretor.basketball");
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;

@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) => Prefs.Remove(key);
 
-        public static void DeleteAll() => Prefs.Clear();
 
         /// <summary>
         /// Writes every pref to the file, one "key TAB type TAB value" line each (escaped).
