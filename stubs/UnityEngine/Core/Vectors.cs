@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Vector2, Vector3, Vector4, Quaternion and Mathf (no Unity here): plain
+// Stand-in for UnityEngine's Vector2, Vector3, Quaternion and Mathf (no Unity here): plain
 // float math with Unity's conventions (left-handed, Euler order Z then X then Y, degrees).
 using System;
 using System.Globalization;
