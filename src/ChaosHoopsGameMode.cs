@@ -54,7 +54,9 @@ public class ChaosHoopsGameMode : NormalLikeWithoutMultGameMode
             hoop.StopBurn();
             DOTween.Sequence().AppendInterval(1f).AppendCallback(() =>
             {
-                // The hoop is freed for reuse only one second after it has left the screen.
+                // The hoop is freed for reuse only one second after it has left the screen, upright
+                // again for the other modes that share the pool.
+                hoop.transform.rotation = Quaternion.identity;
                 hoop.IsHoopActive = false;
                 hoop.gameObject.SetActive(false);
             });

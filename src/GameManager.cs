@@ -280,6 +280,7 @@ public class GameManager : MonoBehaviour
             // prompt.
             NativeReviewRequest.RequestReview();
             nbPartiesBeforeReview = 0;
+            PlayerPrefs.SetInt("GamesBeforeReview", nbPartiesBeforeReview);
         }
 
         // The cooldown restarts after a due ad or if it was never set. An expired cooldown with no

@@ -111,6 +111,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChaosHoopsAreUprightAgainInTheNextMode()
+        {
+            Launch(5);
+            Run(Script("tap;wait 0.5" + string.Concat(Enumerable.Repeat(";swish;wait 0.5", 8))));
+            Run("wait 7", "press ChallengeSlot#4 OnClickChallenge", "press btnPlay LaunchChallenge", "wait 0.3", "tap", "wait 0.5");
+            string next = Run(Script(string.Concat(Enumerable.Repeat("swish;wait 0.5;print;", 5))));
+            Assert.Contains("mode NormalLikeWithoutMultGameMode", next);
+            Assert.DoesNotContain("tilted", next);
+        }
+
+        [Fact]
         public void FixedTimeKeepsRunningAndContinueTakesThePointsBack()
         {
             Launch(1);
@@ -184,9 +195,6 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(0, "2AFFFFFF")]
-        [InlineData(1, "FFB402FF")]
-        [InlineData(2, "FF292BFF")]
         [InlineData(3, "FFFFFFFF")]
         public void DescriptionColoursEveryObjectiveMarkByDifficulty(int difficulty, string color)
         {

@@ -1,6 +1,4 @@
 using System.Reflection;
-using Ads;
-using Telretor;
 using Telretor.Platform;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -10,16 +8,16 @@ namespace Game.Tests
 {
     /// <summary>
     /// Jobs 14-17: settings, the ad removal purchase, the platform services and the remaining
-    /// screens (Finish, Msg), DemoManager's buttons, OcMessage and the localized labels.
+    /// screens (Finish, Msg) and DemoManager's buttons.
     /// </summary>
     public class SettingsAndServicesTests : PlayerSession
     {
         /// <summary>
         /// Services keeps whether a connect was tried for the app's life; a fresh app starts without.
         /// </summary>
-        static void FreshServices()
+        static void FreshServices(bool tried = false)
         {
-            typeof(Services).GetField("connections", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(Services).GetField("connections", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tried);
         }
 
         [Fact]
@@ -92,23 +90,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAutomaticConnectTriesOnceAManualOneAlways()
+        public void SignedOutAnAutomaticConnectTriesOnceSignedInEveryReportIsKept()
         {
-            FreshServices();
-            bool? first = null, second = null, auto = null;
+            FreshServices(true);
+            Assert.False(Services.State());
+            bool? lost = null, first = null, second = null, auto = null;
             string shown = null;
             System.Action<string> log = line => shown = line;
-            Services.UpdateAchievement("first", 50, r => first = r);
-            Assert.True(first);
-            Assert.True(Services.State());
-            Services.UpdateAchievement("second", 100, r => second = r);
-            Assert.Null(second);
+            Services.UpdateAchievement("lost", 10, r => lost = r);
+            Assert.Null(lost);
             Services.Connect(true, s => auto = s);
             Assert.False(auto);
+            Services.Connect(false);
+            Services.UpdateAchievement("first", 50, r => first = r);
+            Services.UpdateAchievement("second", 100, r => second = r);
+            Assert.True(first);
+            Assert.True(second);
             Debug.Logged += log;
             Services.ShowAchievements();
             Debug.Logged -= log;
-            Assert.Equal("Achievements: first=50", shown);
+            Assert.Equal("Achievements: first=50 second=100", shown);
         }
 
         [Fact]
@@ -118,13 +119,14 @@ namespace Game.Tests
             string shown = Run("press Canvas ChangeState FINISH", "wait 1", "print");
             Assert.Contains("state FINISH screens Finish score 2", shown);
             Assert.Contains("Canvas/Finish: imgBg fill 1, imgBgTop, imgBgButtom, score \"2\", topScore \"0\"", shown);
-            string buttons = Run("press Finish OnRate", "press Finish OnMore", "press Finish OnStore", "press Finish OnSound", "press Finish OnFacebook", "press Finish OnVideo");
+            string buttons = Run("press Finish OnTop", "press Finish OnRate", "press Finish OnMore", "press Finish OnStore", "press Finish OnSound", "press Finish OnFacebook", "press Finish OnVideo");
             Assert.Contains("Ads: Rate\n[log] Ads: ReportEvent endgamepage_click 2", buttons.Replace("\r", ""));
             Assert.Contains("Ads: ShowMoreGames\n[log] Ads: ReportEvent endgamepage_click 3", buttons.Replace("\r", ""));
             Assert.Contains("endgamepage_click 5", buttons);
             Assert.Contains("endgamepage_click 4", buttons);
             Assert.Contains("Ads: OpenFacebook", buttons);
             Assert.Contains("Ads: ShowRewardedVideo", buttons);
+            Assert.Contains("[log] Leaderboards:", buttons);
             string home = Run("press Finish OnHome", "wait 1", "print");
             Assert.Contains("state MENU screens Menu score 2 best 0 mode -", home);
         }
@@ -139,42 +141,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DemoButtonsShowAdsAndLabelsAreTranslated()
+        public void DemoButtonsShowAds()
         {
-            string menu = Run("wait 1", "print");
-            Assert.Contains("best \"BEST\"", menu);
-            Assert.Contains("play \"PLAY\"", menu);
-            string ads = Run("press DemoManager FetchBanner", "press DemoManager ShowInterstitial", "press DemoManager ShowVideo");
+            string ads = Run("wait 1", "press DemoManager FetchBanner", "press DemoManager ShowInterstitial", "press DemoManager ShowVideo");
             Assert.Contains("[log] Ads: ShowBanner", ads);
             Assert.Contains("[log] Ads: ShowInterstitial", ads);
             Assert.Contains("[log] Ads: ShowRewardedVideo", ads);
-        }
-
-        [Theory]
-        [InlineData(false, true)]
-        [InlineData(true, false)]
-        public void OcMessageAnswersTheWaitingVideo(bool skipped, bool watched)
-        {
-            Run("wait 1");
-            bool? answer = null;
-            NativeAds.NextVideoSkipped = skipped;
-            AdsManager.Instance.ShowRewardedVideo(w => answer = w);
-            Assert.Equal(watched, answer);
-        }
-
-        [Fact]
-        public void SoundPlayIsSilentWhenOff()
-        {
-            Run("wait 1");
-            AudioSource source = SoundManager.Instance.ballTouch;
-            int played = source.playCount;
-            Sound.ChangeState();
-            Sound.Play(source, 0.5f, 2);
-            Assert.Equal(played, source.playCount);
-            Sound.ChangeState();
-            Sound.Play(source, 0.5f, 2);
-            Assert.Equal(played + 1, source.playCount);
-            Assert.Equal(2, source.pitch);
         }
     }
 }

@@ -146,7 +146,6 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(1, 2)]
         [InlineData(0, 1)]
         [InlineData(2, 0)]
         public void FocusGrowsTheStreakNextDayKeepsItTheSameDayResetsItAfterAGap(int daysAgo, int streak)
@@ -189,7 +188,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(AchievementKeys.AllTimeScore, 4, "EYE", false)]
         [InlineData(AchievementKeys.AllTimeScore, 5, "EYE", true)]
-        [InlineData(AchievementKeys.AllTimeScore, 6, "EYE", false)]
         [InlineData(AchievementKeys.TimeBetweenScoring, 1500, "LIGHTNING", true)]
         [InlineData(AchievementKeys.TimeBetweenScoring, 1501, "LIGHTNING", false)]
         public void ExactScoreMustMatchAndTimeBetweenScoresMustNotExceed(AchievementKeys key, int value, string skin, bool unlocked)

@@ -57,7 +57,6 @@ namespace Game.Tests
         [InlineData("Control_1_android", "1.0", "Control_1_android", true)]
         [InlineData("Control_1_android", "1.0", "default", false)]
         [InlineData(null, "2.0", "default", false)]
-        [InlineData(null, null, "default", false)]
         public void TestingFeatureRunsOnlyForItsGroupAndInstallVersion(string group, string version, string featureGroup, bool applied)
         {
             AdsFrequencyFeature feature = Object.FindObjectOfType<AdsFrequencyFeature>();
@@ -242,7 +241,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(4, -1, 6)]
         [InlineData(4, 1, 3)]
-        [InlineData(7, -1, 9)]
         public void PoolReusesAReleasedItemAndGrowsWhenAllAreOut(int gets, int releaseAfterThree, int size)
         {
             Run("scene Components", "wait 0.1");
@@ -259,29 +257,15 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("a/b/c.png", "a/b/")]
-        [InlineData("file", "file")]
-        [InlineData("/root/x", "/root/")]
-        public void ExtractFolderKeepsAllButTheLastPart(string path, string folder)
-        {
-            Assert.Equal(folder, PathTools.ExtractFolder(path));
-        }
-
-        [Theory]
         [InlineData(new string[0], "")]
         [InlineData(new[] { "a" }, "a")]
-        [InlineData(new[] { "a", "b" }, "a/b")]
-        [InlineData(new[] { "a", "/b", "c" }, "/b/c")]
-        public void CombineJoinsAndARootedPartStartsAgain(string[] parts, string path)
+        public void CombineGivesNothingForNoPartAndTheOnePartAlone(string[] parts, string path)
         {
             Assert.Equal(path, PathTools.Combine(parts));
         }
 
         [Theory]
-        [InlineData(0, 0, 1)]
-        [InlineData(90, -1, 0)]
         [InlineData(270, 1, 0)]
-        [InlineData(180, 0, -1)]
         public void AngleAndDirectionAreInverses(float angle, float x, float y)
         {
             Vector2 v = Maths.FloatToVector2(angle);

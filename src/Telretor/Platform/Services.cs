@@ -81,12 +81,12 @@ namespace Telretor.Platform
 
 
     /// <summary>
-    /// An automatic request is refused with false once any connect has been tried, so background
-    /// calls prompt sign-in at most once. A manual request always tries.
+    /// An automatic request made while signed out is refused with false once any connect has been
+    /// tried, so background calls prompt sign-in at most once. A manual request always tries.
     /// </summary>
     public static void Connect(bool automatic, System.Action<bool> action = null)
     {
-      if (automatic && Services.connections)
+      if (automatic && Services.connections && !Services.State())
       {
         if (action != null)
           action(false);

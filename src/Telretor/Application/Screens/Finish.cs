@@ -109,7 +109,7 @@ namespace Telretor.Application.Screens
 
         public virtual void OnTop()
         {
-
+            AdsManager.Instance.ShowLeaderboard();
         }
 
         public virtual void OnRate()

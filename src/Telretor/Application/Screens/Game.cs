@@ -322,6 +322,8 @@ namespace Telretor.Application.Screens
             GameManager.instance.GameExit();
 			GameManager.instance.OnExitGameMode();
             pauseUi.Destroy();
+            // After a continue the state is still REVIVE: switch to GAME first, as Finish.OnRestart does.
+            UIManager.instance.ChangeState(UIManager.State.GAME);
             GameManager.instance.StartDefaultGame();
         }
 
