@@ -98,6 +98,9 @@ namespace Player
 
         static void Do(string cmd, string[] a)
         {
+            // The ad removal is granted only by the store's paid answer, which no command may give.
+            if ((cmd == "press" || cmd == "call") && a.Length > 1 && (a[1] == "BuyRemoveAd" || a.Skip(2).Contains("bc.removeAd")))
+                throw new InvalidOperationException("refused: only a paid purchase removes the ads");
             switch (cmd)
             {
                 case "wait":
@@ -214,12 +217,10 @@ namespace Player
             for (Transform t = Find(spec).transform; t != null; t = t.parent)
                 foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())
                 {
-                    MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+                    MethodInfo m = Method(c.GetType(), BindingFlags.Instance, method, args.Length);
                     if (m == null)
                         continue;
-                    ParameterInfo[] ps = m.GetParameters();
-                    object r = m.Invoke(c, ps.Select((p, i) => i < args.Length ? Parse(p.ParameterType, args[i]) : p.DefaultValue).ToArray());
+                    object r = Invoke(m, c, args);
                     if (m.ReturnType != typeof(void))
                         Out.WriteLine(c.GetType().Name + "." + method + " = " + r);
                     return;
@@ -227,19 +228,29 @@ namespace Player
             throw new ArgumentException("no method " + method + " on " + spec + " or its parents");
         }
 
-        static object Parse(Type t, string s)
+        /// <summary>
+        /// The public method of t (kind: BindingFlags.Instance or Static) of that name that takes
+        /// count arguments, the optional ones left out; null if there is none.
+        /// </summary>
+        internal static MethodInfo Method(Type t, BindingFlags kind, string name, int count)
         {
-            if (t == typeof(string))
-                return s;
-            if (t.IsEnum)
-                return Enum.Parse(t, s, true);
-            return Convert.ChangeType(s, t, Inv);
+            return t.GetMethods(BindingFlags.Public | kind)
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= count && x.GetParameters().Length >= count);
+        }
+
+        /// <summary>
+        /// Calls m on target (null for a static method) with the arguments as written (see
+        /// ToolScenes.Parse), the missing optional ones at their defaults.
+        /// </summary>
+        internal static object Invoke(MethodInfo m, object target, string[] args)
+        {
+            return m.Invoke(target, m.GetParameters().Select((p, i) => i < args.Length ? ToolScenes.Parse(p.ParameterType, args[i]) : p.DefaultValue).ToArray());
         }
 
         static T Current<T>(string field) where T : Object
         {
             T v = Wiring.Get(GameManager.instance?.CurrentGameMode, field) as T;
-            return v != null ? v : null;
+            return v ? v : null;
         }
 
         static Ball Ball()

@@ -70,7 +70,7 @@ namespace Player
             return JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Game.json"))).RootElement;
         }
 
-        static GameObject Root(List<GameObject> roots, string name, params Type[] types)
+        internal static GameObject Root(List<GameObject> roots, string name, params Type[] types)
         {
             GameObject go = Array.IndexOf(types, typeof(Canvas)) >= 0 ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.SetActive(false);

@@ -11,6 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using static Player.Scene;
 using static Player.Wiring;
 using Object = UnityEngine.Object;
 
@@ -32,16 +33,6 @@ namespace Player
         {
             Scene.Builders["TestGrid"] = BuildTestGrid;
             Scene.Builders["Components"] = BuildComponents;
-        }
-
-        static GameObject Root(List<GameObject> roots, string name, params Type[] types)
-        {
-            GameObject go = Array.Exists(types, t => t == typeof(Canvas)) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-            go.SetActive(false);
-            roots.Add(go);
-            foreach (Type t in types)
-                go.AddComponent(t);
-            return go;
         }
 
         static T Add<T>(Component parent, string name, float x = 0, float y = 0) where T : Component
@@ -229,16 +220,15 @@ namespace Player
         public static void Call(string[] a)
         {
             string[] args = a.Skip(2).ToArray();
-            MethodInfo m = Class(a[0]).GetMethods(BindingFlags.Public | BindingFlags.Static)
-                .FirstOrDefault(x => x.Name == a[1] && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length)
+            MethodInfo m = Commands.Method(Class(a[0]), BindingFlags.Static, a[1], args.Length)
                 ?? throw new ArgumentException("no static method " + a[1] + " on " + a[0] + " for " + args.Length + " arguments");
             if (m.IsGenericMethodDefinition)
                 m = m.MakeGenericMethod(m.GetGenericArguments().Select(x => typeof(string)).ToArray());
-            object r = m.Invoke(null, m.GetParameters().Select((p, i) => i < args.Length ? Parse(p.ParameterType, args[i]) : p.DefaultValue).ToArray());
+            object r = Commands.Invoke(m, null, args);
             Commands.Out.WriteLine(a[0] + "." + a[1] + (m.ReturnType == typeof(void) ? " done" : " = " + Format(r, 0)));
         }
 
-        static object Parse(Type t, string s)
+        internal static object Parse(Type t, string s)
         {
             if (typeof(Component).IsAssignableFrom(t))
                 return Commands.Find(s).GetComponent(t);
