@@ -125,12 +125,6 @@ namespace UnityEngine
         /// Calls the method named so after time seconds (game time).
         /// </summary>
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction

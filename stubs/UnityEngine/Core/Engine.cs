@@ -252,7 +252,7 @@ namespace UnityEngine
     {
         private static double s_Time, s_UnscaledTime;
 
-        /// <summary>Registers the builder of a scene (its build index is the registration order).</summary>
+        /// <summary>Registers the builder of a scene.</summary>
         public static void RegisterScene(string name, Action build)
         {
             Engine.scenes.RemoveAll(s => s.name == name);
@@ -282,17 +282,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs frames of dt seconds for about that many seconds (rounded to whole frames).</summary>
-        public static void Frames(float seconds, float dt = 1f / 60f)
-        {
-            int n = seconds <= 0f ? 0 : Math.Max(1, (int)Math.Round(seconds / dt));
-            for (int i = 0; i < n; i++)
-                Frame(dt);
-        }
-
-        public static void Wait(float seconds) => Frames(seconds);
-
-        /// <summary>A tap at a screen position: pressed during the next frame, released the one after.</summary>
+        /// <summary>A tap at a screen position: pressed during the next frame.</summary>
         public static void Tap(Vector2 screenPos) => Input.Tap(screenPos);
 
         /// <summary>Presses or releases a key as the next frame starts.</summary>
@@ -348,13 +338,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public class SceneManager
     {
         public static Scene GetActiveScene() =>
-            new Scene { name = Engine.activeScene, buildIndex = Engine.scenes.FindIndex(s => s.name == Engine.activeScene) };
+            new Scene { name = Engine.activeScene };
 
         /// <summary>Loads the scene at the end of the current frame.</summary>
         public static void LoadScene(string sceneName)
@@ -364,7 +353,5 @@ namespace UnityEngine.SceneManagement
             else
                 Engine.pendingScene = sceneName;
         }
-
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(Engine.scenes[sceneBuildIndex].name);
     }
 }

@@ -42,12 +42,11 @@ namespace UnityEngine
 
     public class Input
     {
-        private static readonly bool[] s_Held = new bool[3], s_Down = new bool[3], s_Up = new bool[3];
-        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(),
-            s_KeysUp = new HashSet<KeyCode>();
+        private static readonly bool[] s_Down = new bool[3];
+        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
         private static readonly List<(KeyCode key, bool down)> s_KeyEvents = new List<(KeyCode, bool)>();
         private static readonly List<Touch> s_Touches = new List<Touch>();
-        private static bool s_TapPending, s_ReleasePending;
+        private static bool s_TapPending;
         private static Vector2 s_TapPosition;
 
         public static Vector3 mousePosition { get; internal set; }
@@ -55,12 +54,8 @@ namespace UnityEngine
         public static int touchCount => s_Touches.Count;
 
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool GetMouseButton(int button) => s_Held[button];
         public static bool GetMouseButtonDown(int button) => s_Down[button];
-        public static bool GetMouseButtonUp(int button) => s_Up[button];
         public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_KeysUp.Contains(key);
 
         internal static void Tap(Vector2 position)
         {
@@ -72,30 +67,23 @@ namespace UnityEngine
         internal static void HoldKey(KeyCode key, bool down) => s_KeyEvents.Add((key, down));
 
         /// <summary>
-        /// A pending tap is pressed this frame and released the next one; key changes apply.
+        /// A pending tap is pressed this frame; key changes apply.
         /// </summary>
         internal static void BeginFrame()
         {
             if (s_TapPending)
             {
                 s_TapPending = false;
-                s_ReleasePending = true;
-                s_Down[0] = s_Held[0] = true;
+                s_Down[0] = true;
                 mousePosition = s_TapPosition;
                 s_Touches.Add(new Touch { fingerId = 0, position = s_TapPosition, phase = TouchPhase.Began });
             }
-            else if (s_ReleasePending)
-            {
-                s_ReleasePending = false;
-                s_Held[0] = false;
-                s_Up[0] = true;
-            }
             foreach (var e in s_KeyEvents)
             {
-                if (e.down && s_Keys.Add(e.key))
-                    s_KeysDown.Add(e.key);
-                else if (!e.down && s_Keys.Remove(e.key))
-                    s_KeysUp.Add(e.key);
+                if (e.down)
+                    s_Keys.Add(e.key);
+                else
+                    s_Keys.Remove(e.key);
             }
             s_KeyEvents.Clear();
         }
@@ -103,19 +91,15 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             Array.Clear(s_Down);
-            Array.Clear(s_Up);
-            s_KeysDown.Clear();
-            s_KeysUp.Clear();
             s_Touches.Clear();
         }
 
         internal static void Reset()
         {
             EndFrame();
-            Array.Clear(s_Held);
             s_Keys.Clear();
             s_KeyEvents.Clear();
-            s_TapPending = s_ReleasePending = false;
+            s_TapPending = false;
             mousePosition = Vector3.zero;
             multiTouchEnabled = true;
         }
@@ -124,8 +108,8 @@ namespace UnityEngine
     public class Debug
     {
         /// <summary>
-        /// Every logged line (warnings start with "Warning: ", errors with "Error: ", exceptions
-        /// with "Exception: "). With no subscriber the lines go to the console.
+        /// Every logged line (errors start with "Error: ", exceptions with "Exception: "). With no
+        /// subscriber the lines go to the console.
         /// </summary>
         public static event Action<string> Logged;
 
@@ -140,18 +124,11 @@ namespace UnityEngine
         private static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Write(Text(message));
-        public static void LogWarning(object message) => Write("Warning: " + Text(message));
         public static void LogError(object message) => Write("Error: " + Text(message));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception) =>
             Write("Exception: " + exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
-
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition)
-                LogError("Assertion failed" + (message == null ? "" : ": " + message));
-        }
     }
 
     public enum RuntimePlatform
@@ -172,11 +149,5 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "com.telretor.basketball");
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static string identifier => "com.telretor.basketball";
-        public static string version => "1.0";
-
-        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-
-        public static void Quit() => Host.Quit();
     }
 }

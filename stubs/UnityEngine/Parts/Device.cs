@@ -11,12 +11,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-
-        [field: NonSerialized]
-        public bool isPlaying { get; private set; }
 
         /// <summary>
         /// Stand-in record: how many times Play was called.
@@ -26,7 +22,6 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = true;
             playCount++;
         }
     }

@@ -21,8 +21,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => Calls.Remove(call);
 
-        public void RemoveAllListeners() => Calls.Clear();
-
         public void Invoke()
         {
             foreach (UnityAction call in Calls.ToArray())
@@ -41,8 +39,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => Calls.Add(call);
 
         public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
-
-        public void RemoveAllListeners() => Calls.Clear();
 
         public void Invoke(T0 arg0)
         {

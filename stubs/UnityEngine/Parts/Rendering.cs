@@ -34,8 +34,6 @@ namespace UnityEngine
         private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 
         public void SetFloat(int nameID, float value) => m_Floats[nameID] = value;
-
-        public float GetFloat(int nameID) => m_Floats.TryGetValue(nameID, out float value) ? value : 0f;
     }
 
     public class Shader : Object
@@ -126,7 +124,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public enum ParticleSystemSimulationSpace { Local, World, Custom }

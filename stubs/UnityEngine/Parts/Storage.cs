@@ -31,15 +31,10 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             Prefs.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Prefs.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") =>
             Prefs.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
 
         public static void SetInt(string key, int value) => Prefs[key] = value;
-
-        public static void SetFloat(string key, float value) => Prefs[key] = value;
 
         public static void SetString(string key, string value) => Prefs[key] = value;
 
@@ -109,25 +104,16 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset(string text)
-        {
-            m_Bytes = Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
         }
 
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-
-        public byte[] bytes => m_Bytes;
     }
 
     public class Resources
     {
-        public static Object Load(string path) => Load<Object>(path);
-
         /// <summary>
         /// A TextAsset from the file Resources/path.* beside the binaries; null when there is
         /// none or T is not a TextAsset (there is no other asset here).

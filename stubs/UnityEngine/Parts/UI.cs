@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
         /// <summary>
         /// Nothing is drawn here, so there is no mesh to rebuild.
@@ -52,12 +51,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
@@ -216,16 +209,11 @@ namespace UnityEngine.UI
                 SetScaleFactor(m_ScaleFactor);
         }
 
+        /// <summary>
+        /// Not reproduced here: the only subclass in use overrides it.
+        /// </summary>
         protected virtual void HandleScaleWithScreenSize()
         {
-            float w = Screen.width / m_ReferenceResolution.x, h = Screen.height / m_ReferenceResolution.y;
-            if (m_ScreenMatchMode == ScreenMatchMode.Expand)
-                SetScaleFactor(Mathf.Min(w, h));
-            else if (m_ScreenMatchMode == ScreenMatchMode.Shrink)
-                SetScaleFactor(Mathf.Max(w, h));
-            else
-                SetScaleFactor(Mathf.Pow(2, Mathf.Lerp(Mathf.Log(w, 2), Mathf.Log(h, 2), m_MatchWidthOrHeight)));
-            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
         }
 
         protected void SetScaleFactor(float scaleFactor)
