@@ -78,8 +78,11 @@ public class ColoredHoopsMode : GameMode
             UIManager.instance.InitBurn();
             HoopsManager.instance.ResetPool();
             // Stops the entry slide so it cannot fight the exit tween started by RemoveHoop.
-            currentHoop.transform.DOKill();
-            RemoveHoop(currentHoop);
+            if (currentHoop != null)
+            {
+                currentHoop.transform.DOKill();
+                RemoveHoop(currentHoop);
+            }
 
             if (currentBall != null)
             {
@@ -152,6 +155,7 @@ public class ColoredHoopsMode : GameMode
         }
 
         perfectChain = 0;
+        multiplier = 0;
         UIManager.instance.SetChainPerfect(perfectChain);
 
         // A negative challenge Time means untimed: the timer freezes at a huge start value and its
@@ -164,6 +168,7 @@ public class ColoredHoopsMode : GameMode
         }
         else
         {
+            timerSpeedMultiplier = 1f;
             timerStart = ChallengeManager.instance.CurrentChallenge.Time;
         }
 

@@ -55,9 +55,9 @@ public class CutTheRopeMode : GameMode
             HoopsManager.instance.HoopNetCollider.transform.SetParent(currentBall.transform);
             HoopsManager.instance.HoopNetCollider.transform.localPosition = Vector3.zero;
             HoopsManager.instance.HoopNetCollider.transform.localScale = Vector3.one;
-            references.ballStartPosition.DORotate (new Vector3 (0f, 0f, -50f), 0.5f, RotateMode.Fast).SetEase (Ease.OutSine).OnComplete (delegate {
-                // The looping swing is kept in pendulumTween so ReleaseBall can stop it; a release
-                // during the first 0.5 s swing leaves this loop unset.
+            pendulumTween = references.ballStartPosition.DORotate (new Vector3 (0f, 0f, -50f), 0.5f, RotateMode.Fast).SetEase (Ease.OutSine).OnComplete (delegate {
+                // The first swing, then the looping swing, is kept in pendulumTween so ReleaseBall
+                // can stop it.
                 pendulumTween = DOTween.Sequence().Append(references.ballStartPosition.DORotate (new Vector3 (0f, 0f, 50f), 1f, RotateMode.Fast).SetEase (Ease.InOutSine))
                     .Append(references.ballStartPosition.DORotate (new Vector3 (0f, 0f, -50f), 1f, RotateMode.Fast).SetEase (Ease.InOutSine)).SetLoops(-1, LoopType.Restart);
             });
@@ -110,8 +110,11 @@ public class CutTheRopeMode : GameMode
             this.isGameOver = true;
             UIManager.instance.InitBurn();
             HoopsManager.instance.ResetPool();
-            this.currentHoop.transform.DOKill();
-            this.RemoveHoop(this.currentHoop);
+            if (this.currentHoop != null)
+            {
+                this.currentHoop.transform.DOKill();
+                this.RemoveHoop(this.currentHoop);
+            }
             if (this.currentBall != null)
             {
                 this.currentBall.StopBurn();
@@ -202,6 +205,8 @@ public class CutTheRopeMode : GameMode
         SetDirection(DIRECTION_RIGHT);
         this.hasGameStarted = false;
         this.isGameOver = false;
+        this.isOvertime = false;
+        this.isAskingRewardedVideo = false;
         this.currentBallParameters = InventoryManager.instance.CurrentBallParameters();
         this.references.help.SetActive(true);
     }
@@ -297,8 +302,7 @@ public class CutTheRopeMode : GameMode
 
     public void ReleaseBall()
     {
-        // Releasing inside the first 0.5 s leaves the initial swing tween running, since only the
-        // loop is killed.
+        // Stops the swing, the first one or the loop, so the pivot stays where the ball left it.
         this.pendulumTween.Kill ();
         this.currentBall.references.rigid2d.bodyType = RigidbodyType2D.Dynamic;
         this.currentBall.transform.SetParent(null);
@@ -359,8 +363,9 @@ public class CutTheRopeMode : GameMode
 
     private void Update()
     {
-        // A tap on UI never releases the ball, and taps before the game starts are ignored.
-        if (Input.GetMouseButtonDown(0) && !GameManager.instance.IsPointerOverUIObject(Input.mousePosition) && this.currentBall != null && this.hasGameStarted)
+        // A tap on UI never releases the ball, and taps before the game starts, or once the ball
+        // is released, are ignored.
+        if (Input.GetMouseButtonDown(0) && !GameManager.instance.IsPointerOverUIObject(Input.mousePosition) && this.currentBall != null && this.currentBall.references.rigid2d.bodyType == RigidbodyType2D.Kinematic && this.hasGameStarted)
         {
             this.ReleaseBall();
         }

@@ -11,7 +11,7 @@ public static class FisherYatesRandom
         {
             // r is drawn from i onward, so each pass picks from the part not yet placed. The list
             // is shuffled in place and also returned.
-            int r = i + (int)(Random.Range(0f, 1f) * (count - i));
+            int r = Random.Range(i, count);
 
             temp = aList[r];
             aList[r] = aList[i];

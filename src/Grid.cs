@@ -502,6 +502,9 @@ public abstract class Grid : MonoBehaviour
 			for (int i = 0; i < match.Count; ++i)
 			{
 				GridCell cell = RemoveCell(match[i].position);
+				// A cell on both diagonals is in two matches and is already gone the second time.
+				if (cell == null)
+					continue;
 
 				if (delete)
 				{
@@ -534,7 +537,8 @@ public abstract class Grid : MonoBehaviour
 		}
 
 		grid[pos.x, pos.y] = cell;
-		cell.position = pos;
+		if (cell != null)
+			cell.position = pos;
 	}
 
 	/// <summary>

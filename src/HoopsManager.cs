@@ -51,10 +51,10 @@ public class HoopsManager : MonoBehaviour
     public Hoop GetNextLeft()
     {
         // Marks the chosen hoop active, so it is not handed out again until ResetPool. Returns
-        // null when no probed hoop is free, and the caller must handle null.
-        for (int i = 1; i < leftPool.Count; i++)
+        // null when no hoop is free, and the caller must handle null.
+        for (int i = 0; i < leftPool.Count; i++)
         {
-            m_LeftIndex = (m_LeftIndex + i) % leftPool.Count;
+            m_LeftIndex = (m_LeftIndex + 1) % leftPool.Count;
 
             if (!leftPool[m_LeftIndex].IsHoopActive)
             {
@@ -68,9 +68,9 @@ public class HoopsManager : MonoBehaviour
 
     public Hoop GetNextRight()
     {
-        for (int i = 1; i < rightPool.Count; i++)
+        for (int i = 0; i < rightPool.Count; i++)
         {
-            m_RightIndex = (m_RightIndex + i) % rightPool.Count;
+            m_RightIndex = (m_RightIndex + 1) % rightPool.Count;
             
             if (!rightPool[m_RightIndex].IsHoopActive)
             {

@@ -126,8 +126,10 @@ public class MeteorJamMode : GameMode {
             UIManager.instance.InitBurn();
             HoopsManager.instance.ResetPool();
             // Stops the slide-in tween so it does not fight RemoveHoop's slide-out.
-            currentHoop.transform.DOKill();
-            RemoveHoop(currentHoop);
+            if(currentHoop != null) {
+                currentHoop.transform.DOKill();
+                RemoveHoop(currentHoop);
+            }
 
             if(currentBall != null) {
                 currentBall.StopBurn();
@@ -166,8 +168,7 @@ public class MeteorJamMode : GameMode {
                 ChallengeManager.instance.ChallengeOver();
                 return;
             }
-            // The prompt is offered at most once per run; isAskingRewardedVideo is never cleared
-            // in this class.
+            // The prompt is offered at most once per run; InitMode clears isAskingRewardedVideo.
             if(!isAskingRewardedVideo) {
                 isAskingRewardedVideo = true;
                 if(AdsManager.Instance.IsReadyRewardedVideo()) {
@@ -212,6 +213,8 @@ public class MeteorJamMode : GameMode {
         SetDirection(DIRECTION_RIGHT);
         hasGameStarted = false;
         isGameOver = false;
+        isOvertime = false;
+        isAskingRewardedVideo = false;
 
         currentBallParameters = InventoryManager.instance.CurrentBallParameters();
         UIManager.instance.ShowMeteorJarHelp();
@@ -331,7 +334,7 @@ public class MeteorJamMode : GameMode {
 
     void Update() {
         if(Input.GetMouseButtonDown(0)) {
-            if(!GameManager.instance.IsPointerOverUIObject(Input.mousePosition)) {
+            if(currentBall != null && !GameManager.instance.IsPointerOverUIObject(Input.mousePosition)) {
                 if(gameState == GameState.Wait) {
                     // The first tap only lifts the ball; the second tap shoots it and starts the
                     // burn.

@@ -236,8 +236,11 @@ public class NormalGameMode : GameMode
 
         // Stops the hoop's entry tween before sending it away, so the two moves do not fight over
         // its position.
-        currentHoop.transform.DOKill();
-        RemoveHoop(currentHoop, false);
+        if (currentHoop != null)
+        {
+            currentHoop.transform.DOKill();
+            RemoveHoop(currentHoop, false);
+        }
         if (nextHoopTween != null)
         {
             nextHoopTween.Kill();

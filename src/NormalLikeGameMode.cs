@@ -96,8 +96,11 @@ public class NormalLikeGameMode : GameMode
 
             // Stop the slide-in tween so it doesn't fight the slide-out tween that RemoveHoop
             // starts.
-            currentHoop.transform.DOKill();
-            RemoveHoop(currentHoop);
+            if(currentHoop != null)
+            {
+                currentHoop.transform.DOKill();
+                RemoveHoop(currentHoop);
+            }
 
             if(currentBall != null)
             {
@@ -215,6 +218,7 @@ public class NormalLikeGameMode : GameMode
         }
 
         perfectChain = 0;
+        multiplier = 0;
         UIManager.instance.SetChainPerfect(perfectChain);
 
         // There are three timer setups: the normal 10 s timer, which refills and speeds up on each
@@ -235,6 +239,7 @@ public class NormalLikeGameMode : GameMode
             timerStart = 0x7fffffff;
         } else
         {
+            timerSpeedMultiplier = 1;
             timerStart = ChallengeManager.instance.CurrentChallenge.Time;
             UIManager.instance.SetTimerBarShow(true);
         }
@@ -247,6 +252,8 @@ public class NormalLikeGameMode : GameMode
         isGameOver = false;
         hasGameStarted = false;
         hasBounce = false;
+        isOvertime = false;
+        isAskingRewardedVideo = false;
 
         if(ChallengeManager.instance.CurrentChallenge.challengeSpecialBall != null)
         {
@@ -271,7 +278,7 @@ public class NormalLikeGameMode : GameMode
             Destroy(currentBall.gameObject);
         }
 
-        currentBall = Instantiate(InventoryManager.instance.CurrentBallParameters().Prefab, references.ballStartPosition.position, references.ballStartPosition.rotation);
+        currentBall = Instantiate(currentBallParameters.Prefab, references.ballStartPosition.position, references.ballStartPosition.rotation);
         currentBall.UpdateBallDirection(direction);
 
         HoopsManager.instance.HoopNetCollider.transform.SetParent(currentBall.transform);

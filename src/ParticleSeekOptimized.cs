@@ -54,7 +54,7 @@ public class ParticleSeekOptimized : MonoBehaviour
 
         }
 
-        ps.SetParticles(particles,particles.Length);
+        ps.SetParticles(particles,particleCount);
     }
 
     void Start()

@@ -354,10 +354,10 @@ public class UIManager : MonoBehaviour {
 	/// from the queue, so the recursion ends.
 	/// </summary>
 	public void SkinNotification(string id) {
-		showingNotif = true;
 		if(waitingForNotif.Contains(id)) waitingForNotif.Remove(id);
 
 		if(InventoryManager.instance.GetSpriteFromSkinId(id) != null) {
+			showingNotif = true;
 			game.ShowNewBallNotice(id);
 		}
 		else {

@@ -110,6 +110,37 @@ namespace Game.Tests
             Assert.Contains("chellengeEnd \"CHALLENGE FAIL\"", Run("wait 1.1", "print"));
         }
 
+        /// <summary>
+        /// The pause menu's exit before the first hoop has come, or while the continue is offered.
+        /// </summary>
+        [Theory]
+        [InlineData(0, "print")]
+        [InlineData(3, "print")]
+        [InlineData(7, "wait 0.8;tap;ground;wait 0.8")]
+        [InlineData(9, "tap;tap;ground;wait 0.8")]
+        public void ExitWithoutAHoopInPlayGoesBackToTheMenu(int slot, string before)
+        {
+            Launch(slot);
+            Run(Script(before + ";press btnPause PauseGame;press pauseUi OnMenu;wait 1"));
+            Assert.Equal(UIManager.State.MENU, UIManager.instance.state);
+        }
+
+        [Fact]
+        public void RopeReleasedInTheFirstSwingStopsItAndIsReleasedOnce()
+        {
+            Launch(7);
+            CutTheRopeMode mode = (CutTheRopeMode)GameManager.instance.CurrentGameMode;
+            Run("tap", "wait 1");
+            float angle = mode.references.ballStartPosition.eulerAngles.z;
+            Rigidbody2D ball = Object.FindObjectOfType<Ball>().GetComponent<Rigidbody2D>();
+            Vector2 velocity = ball.velocity;
+            // The engine would have moved the flying ball.
+            ball.transform.position += new Vector3(1, -1, 0);
+            Run("tap", "wait 1");
+            Assert.Equal(velocity, ball.velocity);
+            Assert.Equal(angle, mode.references.ballStartPosition.eulerAngles.z);
+        }
+
         [Fact]
         public void ChaosHoopsAreUprightAgainInTheNextMode()
         {
@@ -124,13 +155,15 @@ namespace Game.Tests
         [Fact]
         public void FixedTimeKeepsRunningAndContinueTakesThePointsBack()
         {
+            BallParameters special = InventoryManager.instance.references.ballParameters[1];
+            ChallengeManager.instance.ChallengeList[1].challengeSpecialBall = special;
             Launch(1);
             Run("tap", "wait 0.5", "swish", "wait 0.5", "swish", "wait 0.5", "swish", "wait 3");
             Assert.Equal(14, UIManager.instance.GetScore());
             Assert.InRange(Fill(), 0.8f, 0.9f);
             Assert.Contains("state REVIVE", Run("wait 27", "ground", "print"));
 
-            Run("press Revive OnBuy", "wait 0.5");
+            Assert.Contains("ball " + special.Prefab.name + " at", Run("press Revive OnBuy", "wait 0.5", "print"));
             Assert.Equal(0, UIManager.instance.GetScore());
             Assert.InRange(Fill(), 0.95f, 1f);
             // 14 + 16 would reach 30: the points taken back keep the challenge open.

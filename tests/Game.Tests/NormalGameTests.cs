@@ -113,6 +113,9 @@ namespace Game.Tests
         [Fact]
         public void PauseResumeRestartAndBackToMenu()
         {
+            // Back to the menu before the first hoop has come.
+            Run("press btnPlay OnPlay", "press btnPause PauseGame", "press pauseUi OnMenu", "wait 1");
+            Assert.Equal(UIManager.State.MENU, State);
             Play();
             Run("swish", "wait 1", "press btnPause PauseGame");
             float paused = Timer;
@@ -135,6 +138,24 @@ namespace Game.Tests
             Assert.Equal(UIManager.State.MENU, State);
             Assert.Null(GameManager.instance.CurrentGameMode);
             Assert.Equal(1f, Time.timeScale);
+        }
+
+        /// <summary>
+        /// Each side hands out the free hoops after the last one it gave, then null when all are out.
+        /// </summary>
+        [Fact]
+        public void HoopPoolsHandOutEveryFreeHoop()
+        {
+            foreach (System.Func<Hoop> next in new System.Func<Hoop>[] { HoopsManager.instance.GetNextLeft, HoopsManager.instance.GetNextRight })
+            {
+                Hoop[] hoops = new Hoop[5];
+                for (int i = 0; i < 5; i++)
+                    hoops[i] = next();
+                hoops[1].IsHoopActive = hoops[4].IsHoopActive = false;
+                Assert.Same(hoops[1], next());
+                Assert.Same(hoops[4], next());
+                Assert.Null(next());
+            }
         }
 
         [Fact]

@@ -174,6 +174,7 @@ namespace Game.Tests
         [InlineData("0002/1212/2102/1221", "TestDiagonal", "0002/12X2/2X02/X221")]
         [InlineData("0002/1212/2102/1221", "TestClusters", "XXXX/121X/210X/1221")]
         [InlineData("101/010/101", "TestDiagonal", "X0X/0X0/X0X")]
+        [InlineData("101/010/101", "RemoveDiagonal false", "X0X/0X0/X0X")]
         [InlineData("1X2/XXX/X0X", "FallBottom", "XXX/XXX/102")]
         [InlineData("1X2/XXX/X0X", "FallTop", "102/XXX/XXX")]
         [InlineData("1X2/XXX/X0X", "FallLeft", "12X/XXX/0XX")]
@@ -182,6 +183,16 @@ namespace Game.Tests
         {
             Build(rows);
             Assert.Equal(after, string.Join("/", Grid(command).Select(r => string.Concat(r))));
+        }
+
+        [Fact]
+        public void ClearingASlotOrMovingFromAnEmptyOneLeavesItEmpty()
+        {
+            Build("12X");
+            TestGrid grid = Object.FindObjectOfType<TestGrid>();
+            grid[new Position(0, 0)] = null;
+            grid.MoveCell(new Position(2, 0), new Position(1, 0));
+            Assert.Equal("XXX", string.Concat(Grid("Log")[0]));
         }
 
         [Fact]
@@ -236,6 +247,21 @@ namespace Game.Tests
             Assert.Contains("Burst [ParticleSystem, DestroyParticlesOnComplete]", again);
             Assert.Single(again.Split('\n'), l => l.Trim().StartsWith("AnalyticsManager"));
             Assert.Contains("rotation (0.00, 0.00, 9.00)", again);
+        }
+
+        [Fact]
+        public void ParticleSeekOptimizedWritesBackOnlyTheLiveParticles()
+        {
+            Run("scene Components", "wait 0.1");
+            ParticleSystem system = Object.FindObjectOfType<ParticleSeekOptimized>().GetComponent<ParticleSystem>();
+            ParticleSystem.MainModule main = system.main;
+            main.maxParticles = system.particleCount;
+            Run("wait 0.1");
+            ParticleSystem.Particle[] live = new ParticleSystem.Particle[1];
+            system.GetParticles(live);
+            system.SetParticles(live, 1);
+            Run("wait 0.1");
+            Assert.Equal(1, system.particleCount);
         }
 
         [Theory]
