@@ -50,7 +50,7 @@ public class Ball : MonoBehaviour
 			finalForce = references.overrideImpulse;
 
 		finalForce.x *= direction;
-        references.rigid2d.AddTorque((float)UnityEngine.Random.Range(0, -500 * direction));
+        references.rigid2d.AddTorque(UnityEngine.Random.Range(0, -500 * direction));
 		// Zeroing velocity first makes every tap give the same jump whatever the current fall
 		// speed.
 		references.rigid2d.velocity = Vector2.zero;
@@ -94,7 +94,7 @@ public class Ball : MonoBehaviour
 
 		finalForce.x *= direction;
         // Uses a smaller spin range than a regular tap.
-        references.rigid2d.AddTorque((float)UnityEngine.Random.Range(0, -50 * direction));
+        references.rigid2d.AddTorque(UnityEngine.Random.Range(0, -50 * direction));
 		references.rigid2d.velocity = Vector2.zero;
 
 		references.rigid2d.AddForce(finalForce);

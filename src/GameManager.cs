@@ -302,7 +302,7 @@ public class GameManager : MonoBehaviour
         resetNextInterstitialTime();
 
         // Created once and reused for every normal game. It stays inactive until StartDefaultGame.
-        this.NormalGameMode = (GameMode)Instantiate(references.NormalGameModePrefab, Vector3.zero, Quaternion.identity);
+        this.NormalGameMode = Instantiate(references.NormalGameModePrefab, Vector3.zero, Quaternion.identity);
         this.NormalGameMode.gameObject.SetActive(false);
     }
 

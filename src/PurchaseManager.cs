@@ -227,7 +227,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         if (coinType == -1)
         {
             Debug.Log(string.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
-            AdsManager.Instance.ReportEvent("purchase", "2", ((object)args).ToString());    
+            AdsManager.Instance.ReportEvent("purchase", "2", args.ToString());    
         }
         else if (coinType == 0)
         {

@@ -17,7 +17,7 @@ public class WallDeadly : MonoBehaviour
 
 				if (explosionPrefab != null)
 				{
-					SpriteRenderer sr = Instantiate(explosionPrefab, other.transform.position, other.transform.rotation) as SpriteRenderer;
+					SpriteRenderer sr = Instantiate(explosionPrefab, other.transform.position, other.transform.rotation);
 					sr.sprite = InventoryManager.instance.CurrentBallParameters().homeSprite;
 					sr.transform.DOScale(1f, 0.2f);
 					sr.DOFade(0f, 0.2f);

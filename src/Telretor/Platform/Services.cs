@@ -37,10 +37,10 @@ namespace Telretor.Platform
       // dropped and action is never called.
       Services.Connect(true, delegate (bool state) {
         if (state)
-          Social.ReportScore(value, Settings.GetServicesLeaderboardID(index), (System.Action<bool>) (res => {
+          Social.ReportScore(value, Settings.GetServicesLeaderboardID(index), res => {
             if (action != null)
               action(res);
-          }));
+          });
       });
     }
 
@@ -64,10 +64,10 @@ namespace Telretor.Platform
     {
       Services.Connect(true, delegate (bool state) {
         if (state)
-          Social.ReportProgress(id, value, (System.Action<bool>) (res => {
+          Social.ReportProgress(id, value, res => {
             if (action != null)
               action(res);
-          }));
+          });
       });
     }
 
@@ -102,11 +102,11 @@ namespace Telretor.Platform
           action(true);
         }
         else
-          Social.localUser.Authenticate((System.Action<bool>) (state => {
+          Social.localUser.Authenticate(state => {
             if (action == null)
               return;
             action(state);
-          }));
+          });
       }
     }
 
