@@ -22,9 +22,6 @@ public class ChaosHoopsGameMode : NormalLikeWithoutMultGameMode
             // The integer Range overload excludes the maximum, so angles run from -30 to 29
             // degrees.
             var randomAngle = UnityEngine.Random.Range(-30, 30);
-            Vector3 direction3d = Maths.FloatToVector2(randomAngle);
-
-            var DirectionCompute = newHoop.transform.position + direction3d * 10;
 
             newHoop.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, randomAngle));
 

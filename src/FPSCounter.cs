@@ -14,7 +14,6 @@ public class FPSCounter : MonoBehaviour
     /// </summary>
     public float GetCurrentFPS()
     {
-        float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
 
         return fps;

@@ -88,12 +88,7 @@ public abstract class Grid : MonoBehaviour
 		int loopYMin;
 		int loopYInc;	
 
-		int tmpYMax = 0;
-		int tmpYMin = 0;
 		Position posInc = new Position(0, 0);
-		int tmpYStart = 0;	
-
-		tmpYMax = sizeY;
 		posInc.y = 1;	
 
 		if (!toLeft)
@@ -109,8 +104,8 @@ public abstract class Grid : MonoBehaviour
 			posInc.x = 1;
 		}	
 
-		loopYMin = tmpYStart;
-		loopYMax = tmpYMax;
+		loopYMin = 0;
+		loopYMax = sizeY;
 		loopYInc = 	posInc.y;	
 
 		for (int y = loopYMin; y != loopYMax; y += loopYInc)
@@ -151,12 +146,7 @@ public abstract class Grid : MonoBehaviour
 		int loopXMax;
 		int loopXInc;
 
-		int tmpXMax = 0;
-		int tmpXMin = 0;
 		Position posInc = new Position(0, 0);
-		int tmpXStart = 0;
-
-		tmpXMax = sizeX;
 		posInc.x = 1;
 
 		if (toBottom)
@@ -172,8 +162,8 @@ public abstract class Grid : MonoBehaviour
 			posInc.y = -1;
 		}
 
-		loopXMin = tmpXStart;
-		loopXMax = tmpXMax;
+		loopXMin = 0;
+		loopXMax = sizeX;
 		loopXInc = posInc.x;
 
 		for (int x = loopXMin; x != loopXMax; x += loopXInc)

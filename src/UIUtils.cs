@@ -16,18 +16,17 @@ public static class UIUtils {
 		if (aspect < ideal) {
 			float scaleHeight = aspect / ideal;
 
-			Camera[] arrayWithCam = cameras;
 			if (scaleHeight < 1.0f)
-				arrayWithCam[0].rect = new Rect(0, (1.0f - scaleHeight) / 2.0f, 1.0f, scaleHeight);
+				cameras[0].rect = new Rect(0, (1.0f - scaleHeight) / 2.0f, 1.0f, scaleHeight);
 			else
 			{
 				float scaleWidth = 1.0f / scaleHeight;
-				arrayWithCam[0].rect = new Rect((1.0f - scaleWidth) / 2.0f, 0f, scaleWidth, 1.0f);
+				cameras[0].rect = new Rect((1.0f - scaleWidth) / 2.0f, 0f, scaleWidth, 1.0f);
 			}
 			
 			// Every camera copies the first one's rect, so the array must not be empty.
-			foreach (Camera camera in arrayWithCam) {
-				camera.rect = arrayWithCam[0].rect;
+			foreach (Camera camera in cameras) {
+				camera.rect = cameras[0].rect;
 			}
 		}
 	}
