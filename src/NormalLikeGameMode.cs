@@ -236,7 +236,7 @@ public class NormalLikeGameMode : GameMode
             // above zero.
             timerSpeedMultiplier = 0;
             UIManager.instance.SetTimerBarShow(false);
-            timerStart = 0x7fffffff;
+            timerStart = Int32.MaxValue;
         } else
         {
             timerSpeedMultiplier = 1;
