@@ -29,10 +29,6 @@ namespace Telretor.Application.Screens
     }
     public EditorReferences references = new EditorReferences();
 
-    public SettingUI()
-    {
-    }
-
     public override void OnShow()
     {
       base.OnShow();

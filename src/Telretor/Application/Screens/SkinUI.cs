@@ -63,11 +63,11 @@ namespace Telretor.Application.Screens
         /// </summary>
         public void InitSkinUI()
         {
-            global::BallParameters[] ballParameters = global::InventoryManager.instance.references.ballParameters;
-            string id = global::InventoryManager.instance.CurrentBallParameters().Id;
+            BallParameters[] ballParameters = InventoryManager.instance.references.ballParameters;
+            string id = InventoryManager.instance.CurrentBallParameters().Id;
             for (int i = 0; i < ballParameters.Length; i++)
             {
-                global::SkinSlot skinSlot = UnityEngine.Object.Instantiate<global::SkinSlot>(this.references.skinSlotPrefab, this.references.skinSlotPrefab.transform.parent);
+                SkinSlot skinSlot = UnityEngine.Object.Instantiate(this.references.skinSlotPrefab, this.references.skinSlotPrefab.transform.parent);
                 skinSlot.Init(ballParameters[i]);
                 skinSlot.SetSelected(ballParameters[i].Id == id);
                 skinSlot.ui = this;
@@ -80,13 +80,13 @@ namespace Telretor.Application.Screens
 
         public void RefreshUI()
         {
-            int num = global::InventoryManager.instance.UnlockedSkinCount();
-            int num2 = global::InventoryManager.instance.references.ballParameters.Length;
+            int complete = InventoryManager.instance.UnlockedSkinCount();
+            int total = InventoryManager.instance.references.ballParameters.Length;
 
-            this.references.globalProgressionText.text = string.Format("{0}/{1}", num, num2);
-            // With 3 of 12 skins unlocked the bar fills to 0.25. If the ball list is empty, num2
+            this.references.globalProgressionText.text = string.Format("{0}/{1}", complete, total);
+            // With 3 of 12 skins unlocked the bar fills to 0.25. If the ball list is empty, total
             // is zero and the float division gives NaN.
-            this.references.imgBallNumBar.fillAmount = (float)num * 1f / (float)num2;
+            this.references.imgBallNumBar.fillAmount = complete * 1f / total;
             for (int i = 0; i < this.skinSlots.Count; i++)
             {
                 this.skinSlots[i].RefreshSlot();
@@ -96,9 +96,9 @@ namespace Telretor.Application.Screens
             this.references.scroll.verticalNormalizedPosition = 1f;
         }
 
-        public void SelectSkin(global::BallParameters parameters)
+        public void SelectSkin(BallParameters parameters)
         {
-            global::InventoryManager.instance.SelectSkin(parameters.Id);
+            InventoryManager.instance.SelectSkin(parameters.Id);
             for (int i = 0; i < this.skinSlots.Count; i++)
             {
                 // Exactly one slot shows the tick, the one whose id matches. Duplicate ids would
@@ -107,7 +107,7 @@ namespace Telretor.Application.Screens
             }
         }
 
-        public void ShowSkinUnlockCondition(global::BallParameters parameters)
+        public void ShowSkinUnlockCondition(BallParameters parameters)
         {
             // Kept so that TrySkin knows which skin to rent.
             this.currentParameters = parameters;
@@ -116,7 +116,7 @@ namespace Telretor.Application.Screens
             // Starts the popup at scale zero so it pops in with the OutBack overshoot.
             Node_Scale.SetScale(this.references.unlockCondition, 0, 0, 0);
 
-            Tweener_Scale.Scale(this.references.unlockCondition, 0.2f, 1, 1, 1).SetEase(DG.Tweening.Ease.OutBack);
+            Tweener_Scale.Scale(this.references.unlockCondition, 0.2f, 1, 1, 1).SetEase(Ease.OutBack);
 
             this.references.ballHead.sprite = parameters.homeSprite;
             if (parameters.HideIfLocked)
@@ -127,15 +127,12 @@ namespace Telretor.Application.Screens
             {
                 this.references.mysteriousSkin.gameObject.SetActive(false);
             }
-            global::Achievement achievementForSkin = global::AchievementManager.instance.GetAchievementForSkin(parameters.Id);
+            Achievement achievementForSkin = AchievementManager.instance.GetAchievementForSkin(parameters.Id);
             // With no achievement, the condition texts and bars keep whatever the previous skin
             // left in them.
             if (achievementForSkin == null)
             {
-                UnityEngine.Debug.LogErrorFormat("No achievement found for skin {0}", new object[]
-                {
-                    parameters.Id
-                });
+                UnityEngine.Debug.LogErrorFormat("No achievement found for skin {0}", parameters.Id);
             }
             else
             {
@@ -155,7 +152,7 @@ namespace Telretor.Application.Screens
                     }
                     else
                     {
-                        this.references.condBar.fillAmount = (float)realCurrentState * 1f / (float)objective;
+                        this.references.condBar.fillAmount = realCurrentState * 1f / objective;
                     }
                 }
                 else
@@ -169,7 +166,7 @@ namespace Telretor.Application.Screens
 
         public void TrySkin()
         {
-            global::UIManager.instance.RentSkin(this.currentParameters.Id);
+            UIManager.instance.RentSkin(this.currentParameters.Id);
         }
 
         public override bool CustomHide()
@@ -186,7 +183,7 @@ namespace Telretor.Application.Screens
         public virtual void OnHome()
         {
             base.Hide(null);
-            global::UIManager.instance.ChangeState(global::UIManager.State.MENU, 0);
+            UIManager.instance.ChangeState(UIManager.State.MENU, 0);
         }
     }
 }
