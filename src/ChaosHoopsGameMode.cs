@@ -29,8 +29,8 @@ public class ChaosHoopsGameMode : NormalLikeWithoutMultGameMode
             newHoop.SetHoopCollider(HoopsManager.instance.HoopNetCollider);
             // The inner bound shrinks by 0.5 per hoop: hoop 0 lands between 3.5 and 4.5, hoop 3
             // between 2 and 4.5, and from hoop 7 on between 0 and 4.5.
-            var y = Mathf.Clamp(3.5f - hoopCount * 0.5f, 0, 3.5f);
-            newHoop.transform.DOMoveX(left == false ? UnityEngine.Random.Range(y,4.5f) : UnityEngine.Random.Range(-4.5f,-y), 0.5f).SetEase(Ease.OutBack);
+            var innerBound = Mathf.Clamp(3.5f - hoopCount * 0.5f, 0, 3.5f);
+            newHoop.transform.DOMoveX(left == false ? UnityEngine.Random.Range(innerBound,4.5f) : UnityEngine.Random.Range(-4.5f,-innerBound), 0.5f).SetEase(Ease.OutBack);
             currentHoop = newHoop;
             newHoop.EnableColliders(true);
             hoopCount++;

@@ -207,9 +207,9 @@ public class ColoredHoopsMode : GameMode
 
                 // Burn effects use the multiplier this swish will reach, computed before
                 // multiplier itself is updated.
-                var maultiplierNext = Mathf.Clamp(multiplier + 1, 0, 3);
+                var nextMultiplier = Mathf.Clamp(multiplier + 1, 0, 3);
 
-                switch (maultiplierNext)
+                switch (nextMultiplier)
                 {
                     case 3:
                         currentBall.StartBurn();
@@ -220,7 +220,7 @@ public class ColoredHoopsMode : GameMode
                         break;
                 }
 
-                if(maultiplierNext == 3)
+                if(nextMultiplier == 3)
                 {
                     UIManager.instance.FlashScreen(currentBallParameters.OnFireSwishColor);
                     UIManager.instance.ShakeScreen();
@@ -256,11 +256,11 @@ public class ColoredHoopsMode : GameMode
 
             if (swish)
             {
-                var previousMultipler = multiplier;
+                var previousMultiplier = multiplier;
                 // The multiplier caps at 3, so a score is worth 1, 2, 4 or 8 points; a third swish
                 // in a row from zero scores 8.
                 multiplier = Mathf.Clamp(multiplier + 1, 0, 3);
-                UIManager.instance.ShowPerfect(currentBall.transform.position, multiplier, previousMultipler == 2 && multiplier == 3);
+                UIManager.instance.ShowPerfect(currentBall.transform.position, multiplier, previousMultiplier == 2 && multiplier == 3);
 
                 DOTween.Sequence().AppendInterval(0.3f).AppendCallback(() =>
                 {

@@ -119,7 +119,7 @@ public class UIManager : MonoBehaviour {
 	[HideInInspector]
 	public State state = State.NONE;
 	[HideInInspector]
-	public State p = State.NONE;
+	public State previousState = State.NONE;
 	int score;
 	int bestScore;
 	// Use this for initialization
@@ -220,7 +220,7 @@ public class UIManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This sets the field directly, so p keeps its old value and OnChallenge does not run.
+	/// This sets the field directly, so previousState keeps its old value and OnChallenge does not run.
 	/// </summary>
 	public void BackToChallenge(bool succ) {
 		state = State.CHALLENGE;
@@ -395,18 +395,18 @@ public class UIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Passing NONE goes back to the previous state. Going back also makes the current state the
-	/// new previous one, so two back calls alternate: MENU to SETTING leaves p at MENU, and back to
-	/// MENU leaves p at SETTING. A request for the state already shown does nothing. STORE and
-	/// PROMOTION are recorded but run no handler.
+	/// new previous one, so two back calls alternate: MENU to SETTING leaves previousState at MENU,
+	/// and back to MENU leaves it at SETTING. A request for the state already shown does nothing.
+	/// STORE and PROMOTION are recorded but run no handler.
 	/// </summary>
 	public virtual void ChangeState(State state = State.NONE, int parameter = 0) {
 		if(state == State.NONE) {
 			//voltar ao estado anterior
-			state = p;
+			state = previousState;
 		}
 
 		if(this.state != state) {
-			p = this.state;
+			previousState = this.state;
 			this.state = state;
 			switch(this.state) {
 			case UIManager.State.MENU:

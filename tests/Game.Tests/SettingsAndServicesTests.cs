@@ -17,7 +17,7 @@ namespace Game.Tests
         /// </summary>
         static void FreshServices(bool tried = false)
         {
-            typeof(Services).GetField("connections", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tried);
+            typeof(Services).GetField("connectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tried);
         }
 
         [Fact]

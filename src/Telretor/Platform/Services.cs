@@ -9,7 +9,7 @@ namespace Telretor.Platform
   /// </summary>
   public class Services
   {
-    private static bool connections = false;
+    private static bool connectTried = false;
 
     /// <summary>
     /// Both the index and the connect result are ignored here, so this only triggers sign-in.
@@ -86,7 +86,7 @@ namespace Telretor.Platform
     /// </summary>
     public static void Connect(bool automatic, System.Action<bool> action = null)
     {
-      if (automatic && Services.connections && !Services.State())
+      if (automatic && Services.connectTried && !Services.State())
       {
         if (action != null)
           action(false);
@@ -94,7 +94,7 @@ namespace Telretor.Platform
       else
       {
         // Set before authentication, so it stays true even if sign-in fails.
-        Services.connections = true;
+        Services.connectTried = true;
         if (Services.State())
         {
           if (action == null)
