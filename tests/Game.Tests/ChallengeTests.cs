@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 8 and 9: the challenge list and every challenge mode, played from the player.
+    /// The challenge list and every challenge mode, played from the player.
     /// Slots follow the challenges of Game.json (0 normal timer ... 16 endless).
     /// </summary>
     public class ChallengeTests : PlayerSession

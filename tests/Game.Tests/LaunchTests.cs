@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: the menu at launch and the navigation between the screens.
+    /// The menu at launch and the navigation between the screens.
     /// </summary>
     public class LaunchTests : PlayerSession
     {

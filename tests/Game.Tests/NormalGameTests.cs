@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 3 to 7: the normal game (play, continue, game over, pause, ads pacing), then the rules
+    /// The normal game (play, continue, game over, pause, ads pacing), then the rules
     /// they rest on: scoring and the multiplier, the timer, the continue branch, ShowInterstitial,
     /// Ball's perfect window and its lastHoop rule.
     /// </summary>

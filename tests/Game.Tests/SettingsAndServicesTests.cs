@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 14-17: settings, the ad removal purchase, the platform services and the remaining
+    /// Settings, the ad removal purchase, the platform services and the remaining
     /// screens (Finish, Msg) and DemoManager's buttons.
     /// </summary>
     public class SettingsAndServicesTests : PlayerSession

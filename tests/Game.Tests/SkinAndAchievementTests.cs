@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 10 to 13: the skins screen, trying a locked skin, achievements unlocking skins through
+    /// The skins screen, trying a locked skin, achievements unlocking skins through
     /// play with the in-game notice and the menu pop-up, the daily streak; then the rules they
     /// rest on.
     /// </summary>

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 18-22: features, the debug test mode, the grid test scene, the utilities and the
+    /// Features, the debug test mode, the grid test scene, the utilities and the
     /// components of the Components scene; then the rules they rest on.
     /// </summary>
     public class ToolsTests : PlayerSession
